@@ -236,7 +236,7 @@ namespace SMS_Export
                         {
                             worksheet.Cells[1, j] = dtgridBackMsgList.Columns[j].HeaderText.ToString();
                         }
-                        for (int i = 0; i < dtgridBackMsgList.Rows.Count - 1; i++)
+                        for (int i = 0; i < dtgridBackMsgList.Rows.Count; i++)
                         {
                             for (int j = 1; j < dtgridBackMsgList.Columns.Count; j++)
                             {
@@ -386,7 +386,7 @@ namespace SMS_Export
                                 catch (Exception ex)
                                 {
                                     ex.ToString();
-                                    if (!ex.Message.Contains("file is encrypted or is not a database"))
+                                    if (!ex.Message.Contains("is not a database"))
                                     {
                                         GlobalVariables.cmd = new SQLiteCommand(GlobalVariables.IOS5, GlobalVariables.conn);
                                         GlobalVariables.reader = GlobalVariables.cmd.ExecuteReader();
@@ -714,7 +714,7 @@ namespace SMS_Export
             {
                 selectedval = cmbbackupdateslist.SelectedItem.ToString();
                 string trimval = selectedval.Substring((selectedval.LastIndexOf('-') + 1), (selectedval.Length - (selectedval.LastIndexOf('-') + 1))).Trim();
-                selectedIndex = cmbbackupdateslist.SelectedIndex;
+                selectedIndex = GlobalVariables.BackUpDevFilesList.FindIndex(x => x.DeviceName + " - " + x.BackUpDate == selectedval);
                 // The search filter works on Temporary, so it follows the selection.
                 Temporary = GlobalVariables.BackUpDevFilesList.ElementAt(selectedIndex).BackUpmsgTable;
                 dtgridBackMsgList.DataSource = GlobalVariables.BackUpDevFilesList.ElementAt(selectedIndex).BackUpmsgTable;
@@ -756,13 +756,14 @@ namespace SMS_Export
 
         #region Control Clicks
         /// <summary>
-        /// Hides rather than closes, so the loaded backups stay in memory.
+        /// The page is modal, so Close hides it without disposing it and the loaded backups stay
+        /// in memory.
         /// </summary>
         private void btnHome_Click(object sender, EventArgs e)
         {
             try
             {
-                this.Hide();
+                this.Close();
             }
             catch (Exception ex)
             {

@@ -141,10 +141,10 @@ namespace SMS_Export
                             // Added after the four bound columns, so it becomes index 4.
                             DataGridViewButtonColumn btndetails = new DataGridViewButtonColumn();
                             btndetails.Width = 65;
-                            dtgridDeviceList.Columns.Add(btndetails);
                             btndetails.HeaderText = "";
                             btndetails.Text = "Back Up";
                             btndetails.UseColumnTextForButtonValue = true;
+                            dtgridDeviceList.Columns.Add(btndetails);
                         }
                     }
                     else
@@ -211,7 +211,7 @@ namespace SMS_Export
                 foreach (string dir in Directory.GetDirectories(GlobalVariables.BackUpPath))
                 {
                     // Last path segment. For example, "C:\B\abc" gives "abc".
-                    string lastfolder = dir.Substring(dir.LastIndexOf("\\") + 1, dir.Length - dir.LastIndexOf("\\") - 1);
+                    string lastfolder = dir.Substring(dir.LastIndexOf(Path.DirectorySeparatorChar) + 1, dir.Length - dir.LastIndexOf(Path.DirectorySeparatorChar) - 1);
                     string path = GlobalVariables.BackUpPath + "\\" + lastfolder;
                     // InfoFile is appended with no separator, so it has to start with its own
                     // backslash.
@@ -352,9 +352,8 @@ namespace SMS_Export
                 {
                     int rowid = e.RowIndex;
                     var ID = GlobalVariables.BackupDevList.FirstOrDefault(x => x.ID == e.RowIndex);
-                    // The row index is used directly as a BackUpFolders position, so grid rows and
-                    // BackUpFolders have to stay in the same order.
-                    GlobalVariables.SelectedDevice = GlobalVariables.BackUpFolders.ElementAt(e.RowIndex);
+                    // Grid rows are Temp, one per device name; its ID leads to the device's DevID.
+                    GlobalVariables.SelectedDevice = GlobalVariables.BackupDevList.First(x => x.ID == Temp[e.RowIndex].ID).DevID;
                     BackUpsPage customerDetailsPage = new BackUpsPage();
                     customerDetailsPage.ShowDialog();
                 }
@@ -424,11 +423,11 @@ namespace SMS_Export
 
                         DataGridViewButtonColumn btndetails = new DataGridViewButtonColumn();
                         btndetails.Width = 65;
-                        dtgridDeviceList.Columns.Add(btndetails);
                         btndetails.HeaderText = "";
                         btndetails.Text = "Back Up";
                         PBImage.Visible = false;
                         btndetails.UseColumnTextForButtonValue = true;
+                        dtgridDeviceList.Columns.Add(btndetails);
                     }
                 }
             }

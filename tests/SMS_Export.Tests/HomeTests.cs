@@ -1,0 +1,125 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace SMS_Export.Tests
+{
+    public class HomeTests
+    {
+        static void TwoDevices()
+        {
+            Ui.NewBackUpPath();
+            Ui.Device(Ui.Anna, "Anna iPhone", "2014-05-01T10:00:00Z", Ui.Anna);
+            Ui.Device(Ui.Anna + "-20130105-100000", "Anna iPhone", "2013-01-05T10:00:00Z", Ui.Anna);
+            Ui.Device(Ui.Carl, "Carl iPad", "2014-03-03T08:00:00Z", Ui.Carl);
+        }
+
+        [Fact]
+        public void Start_WithEmptyBackupFolder_ShowsRegistrationThenNoBackupsFound()
+        {
+            Ui.Sta(() =>
+            {
+                Ui.NewBackUpPath();
+                var seen = new List<Form>();
+                var home = Ui.ShowHome(seen);
+                var registration = Assert.IsType<UserRegistration>(Assert.Single(seen));
+                Assert.Equal("Register", registration.BtnText);
+                Assert.Equal("No Backups found", Ui.Get<Label>(home, "lblTitle").Text);
+                Assert.True(Ui.Get<PictureBox>(home, "PBImage").Visible);
+                Assert.True(Ui.Get<Label>(home, "lblRefreshMsg").Visible);
+                Assert.True(home.Visible && home.Enabled);
+                home.Close();
+            });
+        }
+
+        [Fact]
+        public void List_ShowsOneRowPerDeviceWithDateAndBackUpButton()
+        {
+            Ui.Sta(() =>
+            {
+                TwoDevices();
+                var home = Ui.ShowHome();
+                var grid = Ui.Get<DataGridView>(home, "dtgridDeviceList");
+                Assert.Equal("List of Backups found in your PC", Ui.Get<Label>(home, "lblTitle").Text);
+                Assert.Equal(new[] { "Anna iPhone", "Carl iPad" }, Ui.Column(grid, "DeviceName").OrderBy(n => n));
+                var anna = grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["DeviceName"].Value == "Anna iPhone");
+                Assert.Equal(DateTime.Parse("2014-05-01T10:00:00Z"), DateTime.Parse((string)anna.Cells["LastBackUpDate"].Value));
+                Assert.All(grid.Rows.Cast<DataGridViewRow>(), r => Assert.Equal("Back Up", r.Cells[4].Value));
+                home.Close();
+            });
+        }
+
+        [Fact]
+        public void Refresh_ShowsNewDeviceThenNoBackupsOnceRemoved()
+        {
+            Ui.Sta(() =>
+            {
+                Ui.NewBackUpPath();
+                var home = Ui.ShowHome();
+                var grid = Ui.Get<DataGridView>(home, "dtgridDeviceList");
+                var refresh = Ui.Get<Button>(home, "btnRefresh");
+                string dir = Ui.Device(Ui.Carl, "Carl iPad", "2014-03-03T08:00:00Z", Ui.Carl);
+                refresh.PerformClick();
+                Assert.Equal("List of Backups found in your PC", Ui.Get<Label>(home, "lblTitle").Text);
+                Assert.Equal(new[] { "Carl iPad" }, Ui.Column(grid, "DeviceName"));
+                Assert.Equal("Back Up", grid.Rows[0].Cells[4].Value);
+                Assert.True(grid.Visible);
+                Directory.Delete(dir, true);
+                refresh.PerformClick();
+                Assert.Equal("No Backups found", Ui.Get<Label>(home, "lblTitle").Text);
+                Assert.False(grid.Visible);
+                home.Close();
+            });
+        }
+
+        [Fact]
+        public void BackUpButton_OpensMessagesOfTheClickedRowsDevice()
+        {
+            Ui.Sta(() =>
+            {
+                TwoDevices();
+                var home = Ui.ShowHome();
+                var grid = Ui.Get<DataGridView>(home, "dtgridDeviceList");
+                var click = typeof(DataGridView).GetMethod("OnCellContentClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                foreach (DataGridViewRow row in grid.Rows)
+                {
+                    GlobalVariables.SelectedDevice = "";
+                    grid.CurrentCell = row.Cells[4];
+                    var seen = Ui.Run(() => click.Invoke(grid, new object[] { new DataGridViewCellEventArgs(4, row.Index) }));
+                    Assert.Single(seen.OfType<BackUpsPage>());
+                    Assert.Equal((string)row.Cells["DeviceName"].Value == "Anna iPhone" ? Ui.Anna : Ui.Carl, GlobalVariables.SelectedDevice);
+                }
+                home.Close();
+            });
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void InstallRecord_IsSavedOnlyWhenOnline(bool online)
+        {
+            Ui.Sta(() =>
+            {
+                Ui.NewBackUpPath();
+                var output = new StringWriter();
+                var console = Console.Out;
+                Console.SetOut(output);
+                try
+                {
+                    var home = new Home();
+                    GlobalVariables.IsConnectedToInternet = online;
+                    Ui.Run(home.Show);
+                    home.Close();
+                }
+                finally { Console.SetOut(console); }
+                if (online)
+                    Assert.Matches(@"^Parse Installs: MACID=\w*, Purchased=False, Version=\d+\.\d+\.\d+\.\d+\r?\n$", output.ToString());
+                else
+                    Assert.Equal("", output.ToString());
+            });
+        }
+    }
+}
