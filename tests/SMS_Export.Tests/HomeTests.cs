@@ -9,12 +9,26 @@ namespace SMS_Export.Tests
 {
     public class HomeTests
     {
-        static void TwoDevices()
+        /// <summary>
+        /// Two devices named by their ids, Anna's with an archived backup. The ids are drawn until
+        /// Anna's two folders are the ones read first, so there are more folders than rows before
+        /// Carl's. Returns Anna's and Carl's ids.
+        /// </summary>
+        static string[] TwoDevices()
         {
-            Ui.NewBackUpPath();
-            Ui.Device(Ui.Anna, "Anna iPhone", "2014-05-01T10:00:00Z", Ui.Anna);
-            Ui.Device(Ui.Anna + "-20130105-100000", "Anna iPhone", "2013-01-05T10:00:00Z", Ui.Anna);
-            Ui.Device(Ui.Carl, "Carl iPad", "2014-03-03T08:00:00Z", Ui.Carl);
+            string root = Ui.NewBackUpPath();
+            string[] folders;
+            do
+            {
+                foreach (string dir in Directory.GetDirectories(root)) Directory.Delete(dir);
+                string anna = Guid.NewGuid().ToString("N") + "00000000", carl = Guid.NewGuid().ToString("N") + "11111111";
+                folders = new[] { anna, anna + "-20130105-100000", carl };
+                foreach (string name in folders) Directory.CreateDirectory(Path.Combine(root, name));
+            } while (!Directory.GetDirectories(root).Select(Path.GetFileName).SequenceEqual(folders));
+            Ui.Device(folders[0], "Anna iPhone", "2014-05-01T10:00:00Z", folders[0]);
+            Ui.Device(folders[1], "Anna iPhone", "2013-01-05T10:00:00Z", folders[0]);
+            Ui.Device(folders[2], "Carl iPad", "2014-03-03T08:00:00Z", folders[2]);
+            return new[] { folders[0], folders[2] };
         }
 
         [Fact]
@@ -23,9 +37,8 @@ namespace SMS_Export.Tests
             Ui.Sta(() =>
             {
                 Ui.NewBackUpPath();
-                var seen = new List<Form>();
-                var home = Ui.ShowHome(seen);
-                var registration = Assert.IsType<UserRegistration>(Assert.Single(seen));
+                var home = Ui.ShowHome();
+                var registration = Assert.IsType<UserRegistration>(Assert.Single(Ui.Seen));
                 Assert.Equal("Register", registration.BtnText);
                 Assert.Equal("No Backups found", Ui.Get<Label>(home, "lblTitle").Text);
                 Assert.True(Ui.Get<PictureBox>(home, "PBImage").Visible);
@@ -80,17 +93,15 @@ namespace SMS_Export.Tests
         {
             Ui.Sta(() =>
             {
-                TwoDevices();
+                string[] ids = TwoDevices();
                 var home = Ui.ShowHome();
                 var grid = Ui.Get<DataGridView>(home, "dtgridDeviceList");
-                var click = typeof(DataGridView).GetMethod("OnCellContentClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
                 foreach (DataGridViewRow row in grid.Rows)
                 {
                     GlobalVariables.SelectedDevice = "";
-                    grid.CurrentCell = row.Cells[4];
-                    var seen = Ui.Run(() => click.Invoke(grid, new object[] { new DataGridViewCellEventArgs(4, row.Index) }));
+                    var seen = Ui.ClickBackUp(home, row.Index);
                     Assert.Single(seen.OfType<BackUpsPage>());
-                    Assert.Equal((string)row.Cells["DeviceName"].Value == "Anna iPhone" ? Ui.Anna : Ui.Carl, GlobalVariables.SelectedDevice);
+                    Assert.Equal((string)row.Cells["DeviceName"].Value == "Anna iPhone" ? ids[0] : ids[1], GlobalVariables.SelectedDevice);
                 }
                 home.Close();
             });

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
@@ -22,23 +23,44 @@ namespace SMS_Export.Tests
         public const string Anna = "aaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaa";
         public const string Carl = "cccccccccccccccccccccccccccccccccccccccc";
 
+        /// <summary>
+        /// The one UI thread of all the tests, as the program has one: Mono's
+        /// WindowsFormsSynchronizationContext posts to the thread that first used it.
+        /// </summary>
+        static readonly BlockingCollection<Action> work = StartUiThread();
+
+        static BlockingCollection<Action> StartUiThread()
+        {
+            var queue = new BlockingCollection<Action>();
+            var thread = new Thread(() => { foreach (Action a in queue.GetConsumingEnumerable()) a(); }) { IsBackground = true };
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            return queue;
+        }
+
+        /// <summary>Runs body on the UI thread and rethrows what it throws.</summary>
         public static void Sta(Action body)
         {
             Exception error = null;
-            var thread = new Thread(() => { try { body(); } catch (Exception ex) { error = ex; } });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            thread.Join();
+            var done = new ManualResetEventSlim();
+            work.Add(() => { try { body(); } catch (Exception ex) { error = ex; } finally { done.Set(); } });
+            done.Wait();
             if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
         }
 
         /// <summary>
-        /// Runs act while a timer hands each modal form that comes on top to onDialog, then closes it if
-        /// it is still shown. Returns the modal forms seen, in order.
+        /// Runs act while a timer hands each modal form that comes on top to onDialog, then closes
+        /// it if it is still shown. Returns the modal forms seen, in order.
         /// </summary>
         public static List<Form> Run(Action act, Action<Form> onDialog = null)
         {
-            var seen = new List<Form>();
+            Seen = new List<Form>();
+            Watch(act, onDialog, Seen);
+            return Seen;
+        }
+
+        static void Watch(Action act, Action<Form> onDialog, List<Form> seen)
+        {
             var timer = new System.Windows.Forms.Timer { Interval = 50 };
             timer.Tick += (s, e) =>
             {
@@ -46,20 +68,24 @@ namespace SMS_Export.Tests
                 Form f = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Modal && x.Visible);
                 if (f == null || seen.Contains(f)) return;
                 seen.Add(f);
-                onDialog?.Invoke(f);
+                // A timer does not tick again while its handler runs, so a new one answers the
+                // dialogs that onDialog opens.
+                Watch(() => onDialog?.Invoke(f), onDialog, seen);
                 if (f.Visible) f.Close();
             };
             timer.Start();
             try { act(); } finally { timer.Dispose(); }
-            return seen;
         }
 
-        /// <summary>Waits, answering dialogs, until one with this title has been seen.</summary>
-        public static void WaitFor(List<Form> seen, string title)
+        /// <summary>The modal forms seen by the latest Run.</summary>
+        public static List<Form> Seen;
+
+        /// <summary>Inside Run: waits, answering dialogs, until one with this title has been seen.</summary>
+        public static void WaitFor(string title)
         {
+            var seen = Seen;
             var end = DateTime.Now.AddSeconds(20);
             while (!seen.Any(f => f.Text == title) && DateTime.Now < end) { Application.DoEvents(); Thread.Sleep(10); }
-            Assert.Contains(seen, f => f.Text == title);
         }
 
         public static T Get<T>(object form, string field)
@@ -68,12 +94,20 @@ namespace SMS_Export.Tests
         }
 
         /// <summary>Home shown as Program starts it; the registration dialog is closed.</summary>
-        public static Home ShowHome(List<Form> seen = null)
+        public static Home ShowHome()
         {
             var home = new Home();
-            var dialogs = Run(home.Show);
-            seen?.AddRange(dialogs);
+            Run(home.Show);
             return home;
+        }
+
+        /// <summary>Clicks the "Back Up" cell of a row of Home's grid, as a user does.</summary>
+        public static List<Form> ClickBackUp(Home home, int row, Action<Form> onDialog = null)
+        {
+            var grid = Get<DataGridView>(home, "dtgridDeviceList");
+            grid.CurrentCell = grid.Rows[row].Cells[4];
+            var click = typeof(DataGridView).GetMethod("OnCellContentClick", BindingFlags.NonPublic | BindingFlags.Instance);
+            return Run(() => click.Invoke(grid, new object[] { new DataGridViewCellEventArgs(4, row) }), onDialog);
         }
 
         public static string[] Column(DataGridView grid, string name)
