@@ -288,7 +288,15 @@ namespace SMS_Export
                     if (File.Exists(bckups + GlobalVariables.InfoFile))
                     {
                         string path = GlobalVariables.BackUpPath + "\\" + bckups;
-                        document = XDocument.Load(bckups + GlobalVariables.InfoFile);
+                        // A folder whose info file cannot be read is skipped.
+                        try
+                        {
+                            document = XDocument.Load(bckups + GlobalVariables.InfoFile);
+                        }
+                        catch (Exception)
+                        {
+                            continue;
+                        }
                         var q = from b
                                 in document.Descendants("dict").Elements("key")
                                 select b;
@@ -308,11 +316,12 @@ namespace SMS_Export
                         }
                         catch (Exception exe)
                         {
-                            DateOfBackup = TimeZoneInfo.ConvertTimeToUtc(DateTime.Parse(PlistElements.ElementAt(results + 1).Value)).ToLocalTime().ToString();
+                            // A date that does not parse is shown as it stands.
+                            DateOfBackup = PlistElements.ElementAt(results + 1).Value;
                         }
                         results = GetPListInfo(q, "Target Identifier");
-                        // Identifiers of 35 characters or fewer are not taken as the device id.
-                        if (PlistElements.ElementAt(results + 1).Value.Length > 35)
+                        // An empty identifier is not taken as the device id.
+                        if (PlistElements.ElementAt(results + 1).Value.Length > 0)
                         {
                             PlistDeviceId = PlistElements.ElementAt(results + 1).Value;
                         }
@@ -335,6 +344,11 @@ namespace SMS_Export
                                         if (GlobalVariables.reader.HasRows)
                                         {
                                             TempContacts.Load(GlobalVariables.reader);
+                                            GlobalVariables.reader.Close();
+                                            GlobalVariables.conn.Close();
+                                        }
+                                        else
+                                        {
                                             GlobalVariables.reader.Close();
                                             GlobalVariables.conn.Close();
                                         }
@@ -382,34 +396,52 @@ namespace SMS_Export
                                             BackUpmsgTable = GlobalVariables.ClonedDt
                                         });
                                     }
+                                    else
+                                    {
+                                        GlobalVariables.reader.Close();
+                                        GlobalVariables.conn.Close();
+                                    }
                                 }
                                 catch (Exception ex)
                                 {
                                     ex.ToString();
                                     if (!ex.Message.Contains("is not a database"))
                                     {
-                                        GlobalVariables.cmd = new SQLiteCommand(GlobalVariables.IOS5, GlobalVariables.conn);
-                                        GlobalVariables.reader = GlobalVariables.cmd.ExecuteReader();
-                                        if (GlobalVariables.reader.HasRows)
+                                        // A backup that IOS5 cannot read either is skipped.
+                                        try
                                         {
-                                            GlobalVariables.Dt.Load(GlobalVariables.reader);
-                                            Temporary = ChangeDataTableData(GlobalVariables.Dt);
-                                            GlobalVariables.ClonedDt = Temporary.Clone();
-                                            foreach (DataRow row in Temporary.Rows)
+                                            GlobalVariables.cmd = new SQLiteCommand(GlobalVariables.IOS5, GlobalVariables.conn);
+                                            GlobalVariables.reader = GlobalVariables.cmd.ExecuteReader();
+                                            if (GlobalVariables.reader.HasRows)
                                             {
-                                                GlobalVariables.ClonedDt.ImportRow(row);
+                                                GlobalVariables.Dt.Load(GlobalVariables.reader);
+                                                Temporary = ChangeDataTableData(GlobalVariables.Dt);
+                                                GlobalVariables.ClonedDt = Temporary.Clone();
+                                                foreach (DataRow row in Temporary.Rows)
+                                                {
+                                                    GlobalVariables.ClonedDt.ImportRow(row);
+                                                }
+                                                ChangeDateTimeColumn();
+                                                GlobalVariables.reader.Close();
+                                                GlobalVariables.conn.Close();
+                                                GlobalVariables.BackUpDevFilesList.Add(new BackUpFileInfo
+                                                {
+                                                    ID = id,
+                                                    DeviceID = PlistDeviceId,
+                                                    DeviceName = DeviceName,
+                                                    BackUpDate = DateOfBackup,
+                                                    BackUpmsgTable = GlobalVariables.ClonedDt
+                                                });
                                             }
-                                            ChangeDateTimeColumn();
-                                            GlobalVariables.reader.Close();
-                                            GlobalVariables.conn.Close();
-                                            GlobalVariables.BackUpDevFilesList.Add(new BackUpFileInfo
+                                            else
                                             {
-                                                ID = id,
-                                                DeviceID = PlistDeviceId,
-                                                DeviceName = DeviceName,
-                                                BackUpDate = DateOfBackup,
-                                                BackUpmsgTable = GlobalVariables.ClonedDt
-                                            });
+                                                GlobalVariables.reader.Close();
+                                                GlobalVariables.conn.Close();
+                                            }
+                                        }
+                                        catch (Exception)
+                                        {
+                                            GlobalVariables.conn.Close();
                                         }
                                     }
                                     else
@@ -423,8 +455,10 @@ namespace SMS_Export
                                 }
                                 id = id + 1;
                                 // This text becomes selectedval, which the export later turns into
-                                // the default file name.
-                                cmbbackupdateslist.Items.Add(DeviceName + " - " + DateOfBackup);
+                                // the default file name. Only a backup whose messages were loaded
+                                // gets an entry.
+                                if (GlobalVariables.BackUpDevFilesList.Exists(x => x.ID == id - 1))
+                                    cmbbackupdateslist.Items.Add(DeviceName + " - " + DateOfBackup);
                             }
                             else
                             {
@@ -513,7 +547,7 @@ namespace SMS_Export
 
                     if (TempContacts.Rows.Count > 0)
                     {
-                        text1 = (string)row[1];
+                        text1 = row[1].ToString();
                         text1 = text1.Replace("+", "");
                         // Only the last ten characters are compared, so a leading country code
                         // does not block a match: after the plus is removed, 919876543210 becomes

@@ -217,21 +217,25 @@ namespace SMS_Export
                     // backslash.
                     if (File.Exists(path + GlobalVariables.InfoFile))
                     {
-                        document = XDocument.Load(dir + GlobalVariables.InfoFile);
-                        var KeyElements = from elements in document.Descendants("dict").Elements("key") select elements;
-                        // This is the position of the key. Its value is the next element, hence
-                        // the +1.
-                        int LastBackUpDateIndex = GetPListInfo(KeyElements, "Target Identifier");
-                        var Preelements = document.Descendants("dict").Elements().ToList();
-                        // Values of 35 characters or fewer are not taken. DevID then keeps the
-                        // previous folder's value (null for the first), and that value is still
-                        // added.
-                        if (Preelements.ElementAt(LastBackUpDateIndex + 1).Value.Length > 35)
+                        // A folder whose info file cannot be read is skipped; the scan goes on.
+                        try
                         {
-                            DevID = Preelements.ElementAt(LastBackUpDateIndex + 1).Value;
-                        }
+                            document = XDocument.Load(dir + GlobalVariables.InfoFile);
+                            var KeyElements = from elements in document.Descendants("dict").Elements("key") select elements;
+                            // This is the position of the key. Its value is the next element, hence
+                            // the +1.
+                            int LastBackUpDateIndex = GetPListInfo(KeyElements, "Target Identifier");
+                            var Preelements = document.Descendants("dict").Elements().ToList();
+                            // An empty value is not taken. DevID then keeps the previous folder's
+                            // value (null for the first), and that value is still added.
+                            if (Preelements.ElementAt(LastBackUpDateIndex + 1).Value.Length > 0)
+                            {
+                                DevID = Preelements.ElementAt(LastBackUpDateIndex + 1).Value;
+                            }
 
-                        GlobalVariables.BackUpFolders.Add(DevID);
+                            GlobalVariables.BackUpFolders.Add(DevID);
+                        }
+                        catch (Exception) { }
                     }
                 }
             }
@@ -300,9 +304,7 @@ namespace SMS_Export
 
                         // doing the below step to normalise the time
                         string value = "";
-                        // Both branches parse the same way. A parse failure in the catch block
-                        // reaches the outer catch and ends the scan, keeping the devices already
-                        // collected.
+                        // A date that does not parse is shown as it stands.
                         try
                         {
 
@@ -312,8 +314,7 @@ namespace SMS_Export
                         }
                         catch (Exception)
                         {
-                            DateTime t = TimeZoneInfo.ConvertTimeToUtc(DateTime.Parse(preelements.ElementAt(LastBackUpDateIndex + 1).Value));
-                            value = t.ToLocalTime().ToString();
+                            value = preelements.ElementAt(LastBackUpDateIndex + 1).Value;
                         }
 
                         GlobalVariables.BackupDevList.Add(new BackUpDeviceInfo

@@ -13,9 +13,10 @@ namespace SMS_Export.Tests
 
         /// <summary>
         /// Anna's device: a 2014 iOS 6/7 backup with contacts and a 2013 iOS 5 archived backup.
-        /// Addresses cover the contact name rules; dates are seconds since 2001-01-01 UTC. The newer
-        /// backup is in the folder read first, so the combo, sorted by date (day equals month, as
-        /// any culture writes it), lists them in the other order.
+        /// Addresses cover the contact name rules, and an iOS 5 message may have none; dates are
+        /// seconds since 2001-01-01 UTC. The newer backup is in the folder read first, so the combo,
+        /// sorted by date (day equals month, as any culture writes it), lists them in the other
+        /// order.
         /// </summary>
         static void AnnaBackups()
         {
@@ -38,7 +39,8 @@ namespace SMS_Export.Tests
             string old = Ui.Device(folders[1], "Anna iPhone", "2013-01-01T10:00:00Z", Ui.Anna);
             Ui.Sms5(old,
                 new object[] { "+447700900123", 379072800, Old, 2 },
-                new object[] { "+447700900123", 379076400, "Old iOS5 reply", 3 });
+                new object[] { "+447700900123", 379076400, "Old iOS5 reply", 3 },
+                new object[] { null, 379080000, "Old iMessage", 2 });
         }
 
         /// <summary>Opens the page for the device as Home does, and runs inside while it is shown.</summary>
@@ -81,7 +83,7 @@ namespace SMS_Export.Tests
                     Assert.Equal(2, combo.Items.Count);
                     Assert.Equal(new[] { 2013, 2014 }, combo.Items.Cast<string>().Select(i => DateTime.Parse(i.Substring("Anna iPhone - ".Length)).Year));
                     Assert.Equal(0, combo.SelectedIndex);
-                    Assert.Equal(new[] { Old, "Old iOS5 reply" }, Messages(page));
+                    Assert.Equal(new[] { Old, "Old iOS5 reply", "Old iMessage" }, Messages(page));
                 });
             });
         }
@@ -97,8 +99,8 @@ namespace SMS_Export.Tests
                     Choose(page, true);
                     Assert.Equal(RecentMessages, Messages(page));
                     Choose(page, false);
-                    Assert.Equal(new[] { Old, "" }, Ui.Column(Grid(page), "Message_Received"));
-                    Assert.Equal(new[] { "", "Old iOS5 reply" }, Ui.Column(Grid(page), "Message_Sent"));
+                    Assert.Equal(new[] { Old, "", "Old iMessage" }, Ui.Column(Grid(page), "Message_Received"));
+                    Assert.Equal(new[] { "", "Old iOS5 reply", "" }, Ui.Column(Grid(page), "Message_Sent"));
                 });
             });
         }
@@ -205,6 +207,26 @@ namespace SMS_Export.Tests
                 Assert.Contains(Ui.Seen, f => f.Text == "Install MS Office");
                 Assert.False(bar.Visible);
                 Assert.Equal(0, bar.Value);
+            });
+        }
+
+        [Fact]
+        public void Open_ShortIdDevice_ListsOnlyTheBackupsWithMessages()
+        {
+            Ui.Sta(() =>
+            {
+                string root = Ui.NewBackUpPath();
+                Ui.Sms67(Ui.Device(Ui.Dan, "Dan iPhone", "2021-06-01T09:00:00Z", Ui.Dan), new object[] { "+15559998888", 0, "Dan's message", 0 });
+                // Backups with no messages and with a blank sms.db, and another device's unreadable
+                // info file.
+                Ui.Sms67(Ui.Device(Ui.Dan + "-empty", "Dan iPhone", "2021-05-01T09:00:00Z", Ui.Dan));
+                File.WriteAllText(Path.Combine(Ui.Device(Ui.Dan + "-blank", "Dan iPhone", "2021-04-01T09:00:00Z", Ui.Dan), "3d0d7e5fb2ce288813306e4d4636395e047a3d28"), "");
+                File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(root, Ui.Carl)).FullName, "Info.plist"), "<plist><dict><key>Device Name</key>");
+                Open(Ui.Dan, page =>
+                {
+                    Assert.Single(Ui.Get<ComboBox>(page, "cmbbackupdateslist").Items);
+                    Assert.Equal(new[] { "Dan's message" }, Messages(page));
+                });
             });
         }
 

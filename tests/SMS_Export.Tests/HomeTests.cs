@@ -65,6 +65,28 @@ namespace SMS_Export.Tests
         }
 
         [Fact]
+        public void List_KeepsShortIdsAndUnparsedDates_SkipsUnreadableInfo()
+        {
+            Ui.Sta(() =>
+            {
+                string root = Ui.NewBackUpPath();
+                Ui.Device(Ui.Anna, "Anna iPhone", "not a date", Ui.Anna);
+                Ui.Device(Ui.Carl, "Carl iPad", "2014-03-03T08:00:00Z", Ui.Carl);
+                Ui.Device(Ui.Dan, "Dan iPhone", "2021-06-01T09:00:00Z", Ui.Dan);
+                // Read first, so the folders after it are read only if the scan goes on.
+                string unreadable;
+                do Directory.CreateDirectory(unreadable = Path.Combine(root, Guid.NewGuid().ToString("N")));
+                while (Directory.GetDirectories(root)[0] != unreadable);
+                File.WriteAllText(Path.Combine(unreadable, "Info.plist"), "<plist><dict><key>Device Name</key>");
+                var home = Ui.ShowHome();
+                var grid = Ui.Get<DataGridView>(home, "dtgridDeviceList");
+                Assert.Equal(new[] { "Anna iPhone", "Carl iPad", "Dan iPhone" }, Ui.Column(grid, "DeviceName").OrderBy(n => n));
+                Assert.Contains("not a date", Ui.Column(grid, "LastBackUpDate"));
+                home.Close();
+            });
+        }
+
+        [Fact]
         public void Refresh_ShowsNewDeviceThenNoBackupsOnceRemoved()
         {
             Ui.Sta(() =>

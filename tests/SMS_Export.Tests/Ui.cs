@@ -22,6 +22,8 @@ namespace SMS_Export.Tests
     {
         public const string Anna = "aaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaa";
         public const string Carl = "cccccccccccccccccccccccccccccccccccccccc";
+        // Newer devices have 25-character ids.
+        public const string Dan = "00008030-001A2D8A3E38802E";
 
         /// <summary>
         /// The one UI thread of all the tests, as the program has one: Mono's
