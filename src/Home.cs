@@ -27,7 +27,7 @@ namespace SMS_Export
         private Label lblTitle;
         private DataGridView dtgridDeviceList;
         private Button btnRefresh;
-        List<BackUpDeviceInfo> Temp = new List<BackUpDeviceInfo>();
+        List<BackUpDeviceInfo> DistinctDevices = new List<BackUpDeviceInfo>();
         private PictureBox PBImage;
         public string DevID;
         private Label lblRefreshMsg;
@@ -80,11 +80,11 @@ namespace SMS_Export
                 GlobalVariables.AppVersion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
                 if (GlobalVariables.IsConnectedToInternet)
                 {
-                    var link = new ParseObject("Installs");
-                    link["MACID"] = GlobalVariables.MACID;
-                    link["Purchased"] = GlobalVariables.IsPurchasedVersion;
-                    link["Version"] = GlobalVariables.AppVersion;
-                    await link.SaveAsync();
+                    var install = new ParseObject("Installs");
+                    install["MACID"] = GlobalVariables.MACID;
+                    install["Purchased"] = GlobalVariables.IsPurchasedVersion;
+                    install["Version"] = GlobalVariables.AppVersion;
+                    await install.SaveAsync();
                 }
             }
             catch (Exception)
@@ -96,14 +96,14 @@ namespace SMS_Export
         /// Grid columns are set by index. Indices 0 to 3 are taken as ID, device name, last backup
         /// date and DevID, in that order.
         /// </summary>
-        private void btnBackUpmsgs_Click()
+        private void ShowDeviceList()
         {
             try
             {
                 AddDetailsInParse();
 
                 lblTitle.Text = "List of Backups found in your PC";
-                if (this.Temp.Count > 0)
+                if (this.DistinctDevices.Count > 0)
                 {
                     // Hides the old grid while the lists are rebuilt.
                     dtgridDeviceList.Visible = false;
@@ -122,14 +122,14 @@ namespace SMS_Export
                     GetDeviceListFromBackup();
 
 
-                    // Temp holds the rows that are shown, with one per device name. BackupDevList
-                    // keeps every folder.
+                    // DistinctDevices holds the rows that are shown, with one per device name.
+                    // BackupDevList keeps every folder.
                     if (GlobalVariables.BackupDevList.Count > 0)
                     {
 
                         dtgridDeviceList.Visible = true;
                         btnRefresh.Visible = true;
-                        dtgridDeviceList.DataSource = Temp;
+                        dtgridDeviceList.DataSource = DistinctDevices;
                         if (dtgridDeviceList.Columns.Count > 0)
                         {
                             dtgridDeviceList.Columns[0].Visible = false;
@@ -173,7 +173,6 @@ namespace SMS_Export
                 {
                     if (GlobalVariables.MACID == string.Empty)
                     {
-                        var nicIPProperties = networkInterface.GetIPProperties();
                         GlobalVariables.MACID = networkInterface.GetPhysicalAddress().ToString();
                     }
                 }
@@ -185,9 +184,9 @@ namespace SMS_Export
             try
             {
                 Application.EnableVisualStyles();
-                // Must come before btnBackUpmsgs_Click, which sends MACID in the install record.
+                // Must come before ShowDeviceList, which sends MACID in the install record.
                 GetMACID();
-                btnBackUpmsgs_Click();
+                ShowDeviceList();
                 GlobalVariables.IsPurchasedVersion = SMS_Export.Properties.Settings.Default.IsPurchased;
                 // Registration appears as a modal dialog after the device list has loaded.
                 if (!SMS_Export.Properties.Settings.Default.IsPurchased)
@@ -221,16 +220,15 @@ namespace SMS_Export
                         try
                         {
                             document = XDocument.Load(dir + GlobalVariables.InfoFile);
-                            var KeyElements = from elements in document.Descendants("dict").Elements("key") select elements;
                             // This is the position of the key. Its value is the next element, hence
                             // the +1.
-                            int LastBackUpDateIndex = GetPListInfo(KeyElements, "Target Identifier");
-                            var Preelements = document.Descendants("dict").Elements().ToList();
+                            int TargetIdentifierIndex = GetPListInfo("Target Identifier");
+                            var PlistElements = document.Descendants("dict").Elements().ToList();
                             // An empty value is not taken. DevID then keeps the previous folder's
                             // value (null for the first), and that value is still added.
-                            if (Preelements.ElementAt(LastBackUpDateIndex + 1).Value.Length > 0)
+                            if (PlistElements.ElementAt(TargetIdentifierIndex + 1).Value.Length > 0)
                             {
-                                DevID = Preelements.ElementAt(LastBackUpDateIndex + 1).Value;
+                                DevID = PlistElements.ElementAt(TargetIdentifierIndex + 1).Value;
                             }
 
                             GlobalVariables.BackUpFolders.Add(DevID);
@@ -245,31 +243,30 @@ namespace SMS_Export
         }
 
         /// <summary>
-        /// The PList argument is not read. The search runs over the shared document field, so that
-        /// must already be loaded. The index points into the list built from all dict children, so
-        /// callers have to use the same query. The scan starts at 1. Returns 25 when the key is not
-        /// found or on any error.
+        /// The search runs over the shared document field, so that must already be loaded. The
+        /// index points into the list built from all dict children, so callers have to use the
+        /// same query. The scan starts at 1. Returns 25 when the key is not found or on any error.
         /// </summary>
-        private int GetPListInfo(IEnumerable<XElement> PList, String RequiredField)
+        private int GetPListInfo(String RequiredField)
         {
             try
             {
                 int returnval = 25;
-                var Preelements = document.Descendants("dict").Elements().ToList();
+                var PlistElements = document.Descendants("dict").Elements().ToList();
 
-                for (int i = 1; i < Preelements.Count; i++)
+                for (int i = 1; i < PlistElements.Count; i++)
                 {
-                    if (RequiredField == "Last Backup Date" && Preelements.ElementAt(i).Value == "Last Backup Date")
+                    if (RequiredField == "Last Backup Date" && PlistElements.ElementAt(i).Value == "Last Backup Date")
                     {
                         returnval = i;
                         break;
                     }
-                    if (RequiredField == "Target Identifier" && Preelements.ElementAt(i).Value == "Target Identifier")
+                    if (RequiredField == "Target Identifier" && PlistElements.ElementAt(i).Value == "Target Identifier")
                     {
                         returnval = i;
                         break;
                     }
-                    if (RequiredField == "Device Name" && Preelements.ElementAt(i).Value == "Device Name")
+                    if (RequiredField == "Device Name" && PlistElements.ElementAt(i).Value == "Device Name")
                     {
                         returnval = i;
                         break;
@@ -288,7 +285,7 @@ namespace SMS_Export
             {
                 int currentID = 1;
                 GlobalVariables.BackupDevList.Clear();
-                Temp.Clear();
+                DistinctDevices.Clear();
                 foreach (string dir in GlobalVariables.BackUpFolders)
                 {
                     // Assumes each Target Identifier matches its folder name.
@@ -296,11 +293,10 @@ namespace SMS_Export
                     if (File.Exists(path + GlobalVariables.InfoFile))
                     {
                         document = XDocument.Load(path + GlobalVariables.InfoFile);
-                        var KeyElements = from elements in document.Descendants("dict").Elements("key") select elements;
-                        var preelements = document.Descendants("dict").Elements().ToList();
-                        int DeviceNameTag = GetPListInfo(KeyElements, "Device Name");
-                        string DeviceName = preelements.ElementAt(DeviceNameTag + 1).Value;
-                        int LastBackUpDateIndex = GetPListInfo(KeyElements, "Last Backup Date");
+                        var PlistElements = document.Descendants("dict").Elements().ToList();
+                        int DeviceNameIndex = GetPListInfo("Device Name");
+                        string DeviceName = PlistElements.ElementAt(DeviceNameIndex + 1).Value;
+                        int LastBackUpDateIndex = GetPListInfo("Last Backup Date");
 
                         // doing the below step to normalise the time
                         string value = "";
@@ -308,13 +304,13 @@ namespace SMS_Export
                         try
                         {
 
-                            DateTime t = TimeZoneInfo.ConvertTimeToUtc(DateTime.Parse(preelements.ElementAt(LastBackUpDateIndex + 1).Value));
-                            DateTime t1 = t.ToLocalTime();
-                            value = t1.ToString();
+                            DateTime utcTime = TimeZoneInfo.ConvertTimeToUtc(DateTime.Parse(PlistElements.ElementAt(LastBackUpDateIndex + 1).Value));
+                            DateTime localTime = utcTime.ToLocalTime();
+                            value = localTime.ToString();
                         }
                         catch (Exception)
                         {
-                            value = preelements.ElementAt(LastBackUpDateIndex + 1).Value;
+                            value = PlistElements.ElementAt(LastBackUpDateIndex + 1).Value;
                         }
 
                         GlobalVariables.BackupDevList.Add(new BackUpDeviceInfo
@@ -329,12 +325,12 @@ namespace SMS_Export
                 }
 
                 // Keeps the first backup for each device name. The original IDs are kept, so they
-                // can have gaps. Temp rows carry no DevID.
+                // can have gaps. DistinctDevices rows carry no DevID.
                 var distinctItems = GlobalVariables.BackupDevList.GroupBy(x => x.DeviceName).Select(y => y.First());
                 foreach (BackUpDeviceInfo device in distinctItems)
                 {
 
-                    Temp.Add(new BackUpDeviceInfo { ID = device.ID, DeviceName = device.DeviceName, LastBackUpDate = device.LastBackUpDate });
+                    DistinctDevices.Add(new BackUpDeviceInfo { ID = device.ID, DeviceName = device.DeviceName, LastBackUpDate = device.LastBackUpDate });
                 }
             }
             catch (Exception)
@@ -348,15 +344,14 @@ namespace SMS_Export
             try
             {
                 // Only the button column shows "Back Up", so clicks on other cells do nothing.
-                string hyperlink = dtgridDeviceList.CurrentCell.Value.ToString();
-                if (hyperlink == "Back Up")
+                string cellText = dtgridDeviceList.CurrentCell.Value.ToString();
+                if (cellText == "Back Up")
                 {
-                    int rowid = e.RowIndex;
-                    var ID = GlobalVariables.BackupDevList.FirstOrDefault(x => x.ID == e.RowIndex);
-                    // Grid rows are Temp, one per device name; its ID leads to the device's DevID.
-                    GlobalVariables.SelectedDevice = GlobalVariables.BackupDevList.First(x => x.ID == Temp[e.RowIndex].ID).DevID;
-                    BackUpsPage customerDetailsPage = new BackUpsPage();
-                    customerDetailsPage.ShowDialog();
+                    // Grid rows are DistinctDevices, one per device name; its ID leads to the
+                    // device's DevID.
+                    GlobalVariables.SelectedDevice = GlobalVariables.BackupDevList.First(x => x.ID == DistinctDevices[e.RowIndex].ID).DevID;
+                    BackUpsPage backUpsPage = new BackUpsPage();
+                    backUpsPage.ShowDialog();
                 }
             }
             catch (Exception) { }
@@ -368,10 +363,10 @@ namespace SMS_Export
             {
                 LoadList();
                 GetDeviceListFromBackup();
-                if (Temp.Count > 0)
+                if (DistinctDevices.Count > 0)
                 {
                     dtgridDeviceList.DataSource = null;
-                    dtgridDeviceList.DataSource = Temp;
+                    dtgridDeviceList.DataSource = DistinctDevices;
                     dtgridDeviceList.Refresh();
                 }
                 else
@@ -384,7 +379,7 @@ namespace SMS_Export
                     lblMessage1.Visible = false;
                     lblMessage2.Visible = false;
                 }
-                if (Temp.Count > 0)
+                if (DistinctDevices.Count > 0)
                 {
                     dtgridDeviceList.Visible = true;
                     PBImage.Visible = false;
@@ -414,7 +409,7 @@ namespace SMS_Export
                         // This is the first load with rows, so the button column is added here, at
                         // index 4.
                         btnRefresh.Visible = true;
-                        dtgridDeviceList.DataSource = Temp;
+                        dtgridDeviceList.DataSource = DistinctDevices;
                         dtgridDeviceList.Columns[3].Visible = false;
                         dtgridDeviceList.Columns[2].HeaderText = "Last Backup Date";
                         dtgridDeviceList.Columns[2].Width = 135;
