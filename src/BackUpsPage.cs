@@ -39,8 +39,8 @@ namespace SMS_Export
         /// loop, which reports row indices.
         /// </summary>
         int calculaterows;
-        string text1 = null;
-        string text2 = null;
+        string address = null;
+        string contactNumber = null;
         /// <summary>
         /// Passed for optional COM parameters left unset.
         /// </summary>
@@ -78,7 +78,7 @@ namespace SMS_Export
             {
                 InitializeComponent();
                 lblcopyright.Text = "© Copyrights 2014 @ Northwind Labs. All Rights Reserved";
-                rbSrchbyName.CheckedChanged += new System.EventHandler(this.rbSrchOption_CheckedChanged);
+                rbSrchbyName.CheckedChanged += new System.EventHandler(this.rbSrchbyName_CheckedChanged);
                 rbSrchbyMsg.CheckedChanged += new System.EventHandler(this.rbSrchbyMsg_CheckedChanged);
                 // Matches rbSrchbyMsg, which the designer checks by default.
                 searchKey = "Message";
@@ -107,15 +107,15 @@ namespace SMS_Export
                 // Colons and slashes cannot appear in a Windows file name, and the combo text
                 // carries the backup date and time. Both become hyphens before the text is offered
                 // as the default file name.
-                string extnsn = selectedval.Replace(":", "-");
-                extnsn = extnsn.Replace("/", "-");
+                string fileName = selectedval.Replace(":", "-");
+                fileName = fileName.Replace("/", "-");
                 if (officeType != null)
                 {
                     SaveFileDialog savefile = new SaveFileDialog
                     {
                         Filter = "Excel Files|*.xlsx",
                         DefaultExt = "xlsx",
-                        FileName = extnsn.Trim(),
+                        FileName = fileName.Trim(),
                         Title = "Save Excel",
                         AddExtension = true
                     };
@@ -166,7 +166,7 @@ namespace SMS_Export
                         Marshal.ReleaseComObject(worksheet);
                     if (workbook != null)
                     {
-                        workbook.Close(false, misValue, System.Reflection.Missing.Value);
+                        workbook.Close(false, misValue, misValue);
                         Marshal.ReleaseComObject(workbook);
                     }
                     App.Quit();
@@ -234,7 +234,7 @@ namespace SMS_Export
                         // and Message Sent fill A to D, the range styled above.
                         for (int j = 1; j < dtgridBackMsgList.Columns.Count; j++)
                         {
-                            worksheet.Cells[1, j] = dtgridBackMsgList.Columns[j].HeaderText.ToString();
+                            worksheet.Cells[1, j] = dtgridBackMsgList.Columns[j].HeaderText;
                         }
                         for (int i = 0; i < dtgridBackMsgList.Rows.Count; i++)
                         {
@@ -280,50 +280,46 @@ namespace SMS_Export
                 GlobalVariables.Dt.Locale = CultureInfo.InvariantCulture;
                 GlobalVariables.BackUpDevFilesList.Clear();
                 var BackupDirectories = Directory.GetDirectories(GlobalVariables.BackUpPath);
-                foreach (string bckups in BackupDirectories)
+                foreach (string backupFolder in BackupDirectories)
                 {
                     // GetDirectories returns full paths with no trailing separator, and the file
                     // names are appended as they stand, so each one carries its own leading
                     // separator.
-                    if (File.Exists(bckups + GlobalVariables.InfoFile))
+                    if (File.Exists(backupFolder + GlobalVariables.InfoFile))
                     {
-                        string path = GlobalVariables.BackUpPath + "\\" + bckups;
                         // A folder whose info file cannot be read is skipped.
                         try
                         {
-                            document = XDocument.Load(bckups + GlobalVariables.InfoFile);
+                            document = XDocument.Load(backupFolder + GlobalVariables.InfoFile);
                         }
                         catch (Exception)
                         {
                             continue;
                         }
-                        var q = from b
-                                in document.Descendants("dict").Elements("key")
-                                select b;
                         // A flat list of the children of every dict, keys and values interleaved
                         // in document order. The value for a key is the element right after it,
-                        // hence results + 1.
+                        // hence keyIndex + 1.
                         var PlistElements = document.Descendants("dict").Elements().ToList();
                         // GetPListInfo gives the key's position, or 25 when the key is absent.
-                        int results = GetPListInfo(q, "Device Name");
-                        string DeviceName = PlistElements.ElementAt(results + 1).Value;
-                        results = GetPListInfo(q, "Last Backup Date");
+                        int keyIndex = GetPListInfo("Device Name");
+                        string DeviceName = PlistElements.ElementAt(keyIndex + 1).Value;
+                        keyIndex = GetPListInfo("Last Backup Date");
                         try
                         {
-                            DateTime temp = TimeZoneInfo.ConvertTimeToUtc(DateTime.Parse(PlistElements.ElementAt(results + 1).Value));
-                            DateTime localTime = temp.ToLocalTime();
+                            DateTime utcTime = TimeZoneInfo.ConvertTimeToUtc(DateTime.Parse(PlistElements.ElementAt(keyIndex + 1).Value));
+                            DateTime localTime = utcTime.ToLocalTime();
                             DateOfBackup = localTime.ToString();
                         }
-                        catch (Exception exe)
+                        catch (Exception)
                         {
                             // A date that does not parse is shown as it stands.
-                            DateOfBackup = PlistElements.ElementAt(results + 1).Value;
+                            DateOfBackup = PlistElements.ElementAt(keyIndex + 1).Value;
                         }
-                        results = GetPListInfo(q, "Target Identifier");
+                        keyIndex = GetPListInfo("Target Identifier");
                         // An empty identifier is not taken as the device id.
-                        if (PlistElements.ElementAt(results + 1).Value.Length > 0)
+                        if (PlistElements.ElementAt(keyIndex + 1).Value.Length > 0)
                         {
-                            PlistDeviceId = PlistElements.ElementAt(results + 1).Value;
+                            PlistDeviceId = PlistElements.ElementAt(keyIndex + 1).Value;
                         }
                         if (PlistDeviceId == GlobalVariables.SelectedDevice)
                         {
@@ -331,13 +327,13 @@ namespace SMS_Export
                             // TempContacts to put names in place of addresses. TempContacts is not
                             // cleared between folders, so rows from each matching backup are added
                             // to it.
-                            if (File.Exists(bckups + GlobalVariables.BackUpFileName))
+                            if (File.Exists(backupFolder + GlobalVariables.BackUpFileName))
                             {
-                                if (File.Exists(bckups + GlobalVariables.ContactsFileName))
+                                if (File.Exists(backupFolder + GlobalVariables.ContactsFileName))
                                 {
                                     try
                                     {
-                                        GlobalVariables.conn = new SQLiteConnection("data source=" + bckups + GlobalVariables.ContactsFileName);
+                                        GlobalVariables.conn = new SQLiteConnection("data source=" + backupFolder + GlobalVariables.ContactsFileName);
                                         GlobalVariables.cmd = new SQLiteCommand(GlobalVariables.ContactsQuery, GlobalVariables.conn);
                                         GlobalVariables.conn.Open();
                                         GlobalVariables.reader = GlobalVariables.cmd.ExecuteReader();
@@ -362,7 +358,7 @@ namespace SMS_Export
                                 // an encrypted or non-database file falls through to IOS5 on the
                                 // same connection; the encrypted case closes the form and stops
                                 // the scan.
-                                GlobalVariables.conn = new SQLiteConnection("data source=" + bckups + GlobalVariables.BackUpFileName);
+                                GlobalVariables.conn = new SQLiteConnection("data source=" + backupFolder + GlobalVariables.BackUpFileName);
                                 try
                                 {
                                     GlobalVariables.cmd = new SQLiteCommand(GlobalVariables.IOS67, GlobalVariables.conn);
@@ -404,7 +400,6 @@ namespace SMS_Export
                                 }
                                 catch (Exception ex)
                                 {
-                                    ex.ToString();
                                     if (!ex.Message.Contains("is not a database"))
                                     {
                                         // A backup that IOS5 cannot read either is skipped.
@@ -482,17 +477,17 @@ namespace SMS_Export
         /// and Target Identifier are searched for; any other name, a missing key or an error gives
         /// 25.
         /// </summary>
-        private int GetPListInfo(IEnumerable<XElement> PList, string Requiredfield)
+        private int GetPListInfo(string Requiredfield)
         {
             try
             {
                 int value = 25;
-                List<XElement> rs = document.Descendants("dict").Elements().ToList();
-                for (int i = 1; i < rs.Count; i++)
+                List<XElement> PlistElements = document.Descendants("dict").Elements().ToList();
+                for (int i = 1; i < PlistElements.Count; i++)
                 {
                     if (Requiredfield == "Target Identifier")
                     {
-                        if (rs.ElementAt(i).Value == "Target Identifier")
+                        if (PlistElements.ElementAt(i).Value == "Target Identifier")
                         {
                             value = i;
                             break;
@@ -500,7 +495,7 @@ namespace SMS_Export
                     }
                     else if (Requiredfield == "Last Backup Date")
                     {
-                        if (rs.ElementAt(i).Value == "Last Backup Date")
+                        if (PlistElements.ElementAt(i).Value == "Last Backup Date")
                         {
                             value = i;
                             break;
@@ -508,7 +503,7 @@ namespace SMS_Export
                     }
                     else if (Requiredfield == "Device Name")
                     {
-                        if (rs.ElementAt(i).Value == "Device Name")
+                        if (PlistElements.ElementAt(i).Value == "Device Name")
                         {
                             value = i;
                             break;
@@ -538,67 +533,67 @@ namespace SMS_Export
                 Converted.Columns.Add("Date");
                 Converted.Columns.Add("Message_Received");
                 Converted.Columns.Add("Message_Sent");
-                string rex = "^[0-9]";
+                string startsWithDigit = "^[0-9]";
                 int indexofstr;
                 int subindex;
                 foreach (DataRow row in DT.Rows)
                 {
-                    DataRow pltrow = Converted.NewRow();
+                    DataRow convertedRow = Converted.NewRow();
 
                     if (TempContacts.Rows.Count > 0)
                     {
-                        text1 = row[1].ToString();
-                        text1 = text1.Replace("+", "");
+                        address = row[1].ToString();
+                        address = address.Replace("+", "");
                         // Only the last ten characters are compared, so a leading country code
                         // does not block a match: after the plus is removed, 919876543210 becomes
                         // 9876543210.
-                        if (text1.Length > 10)
+                        if (address.Length > 10)
                         {
-                            indexofstr = text1.Length - 10;
-                            text1 = text1.Substring(indexofstr, 10);
+                            indexofstr = address.Length - 10;
+                            address = address.Substring(indexofstr, 10);
                         }
                         else
                         {
                             // Short addresses are copied as they are and not looked up.
-                            pltrow[1] = row[1];
+                            convertedRow[1] = row[1];
                         }
                         // The pattern checks only the first character, so an address passes with
                         // at least ten characters that start with a digit.
-                        if (text1.Length >= 10 && Regex.IsMatch(text1, rex))
+                        if (address.Length >= 10 && Regex.IsMatch(address, startsWithDigit))
                         {
-                            foreach (DataRow row1 in TempContacts.Rows)
+                            foreach (DataRow contact in TempContacts.Rows)
                             {
-                                if (row1[2] != System.DBNull.Value)
+                                if (contact[2] != System.DBNull.Value)
                                 {
-                                    text2 = (string)row1[2];
+                                    contactNumber = (string)contact[2];
                                     // Contact numbers lose spaces, parentheses, hyphens and other
                                     // whitespace before the same last-ten cut: (987) 654-3210
                                     // becomes 9876543210 and matches the example above.
-                                    text2 = text2.Replace(" ", "").Replace("(", "").Replace(")", "").Replace("-", "");
-                                    text2 = Regex.Replace(text2, @"\s", "");
-                                    if (text2.Length > 10)
+                                    contactNumber = contactNumber.Replace(" ", "").Replace("(", "").Replace(")", "").Replace("-", "");
+                                    contactNumber = Regex.Replace(contactNumber, @"\s", "");
+                                    if (contactNumber.Length > 10)
                                     {
-                                        subindex = text2.Length - 10;
-                                        text2 = text2.Substring(subindex, 10);
+                                        subindex = contactNumber.Length - 10;
+                                        contactNumber = contactNumber.Substring(subindex, 10);
                                     }
-                                    if (text2 == text1)
+                                    if (contactNumber == address)
                                     {
                                         // First and last parts are joined with a space when both
                                         // exist, otherwise whichever exists is used; a match with
                                         // neither keeps scanning later contacts.
-                                        if (row1[0] != System.DBNull.Value && row1[1] != System.DBNull.Value)
+                                        if (contact[0] != System.DBNull.Value && contact[1] != System.DBNull.Value)
                                         {
-                                            pltrow[1] = (string)row1[0] + " " + (string)row1[1];
+                                            convertedRow[1] = (string)contact[0] + " " + (string)contact[1];
                                             break;
                                         }
-                                        else if (row1[0] != System.DBNull.Value && row1[1] == System.DBNull.Value)
+                                        else if (contact[0] != System.DBNull.Value && contact[1] == System.DBNull.Value)
                                         {
-                                            pltrow[1] = (string)row1[0];
+                                            convertedRow[1] = (string)contact[0];
                                             break;
                                         }
-                                        else if (row1[0] == System.DBNull.Value && row1[1] != System.DBNull.Value)
+                                        else if (contact[0] == System.DBNull.Value && contact[1] != System.DBNull.Value)
                                         {
-                                            pltrow[1] = (string)row1[1];
+                                            convertedRow[1] = (string)contact[1];
                                             break;
                                         }
                                     }
@@ -606,35 +601,35 @@ namespace SMS_Export
                                     {
                                         // A non-matching contact writes the raw address; a later
                                         // match overwrites it and ends the loop.
-                                        pltrow[1] = row[1];
+                                        convertedRow[1] = row[1];
                                     }
                                 }
                             }
                         }
                         else
                         {
-                            pltrow[1] = row[1];
+                            convertedRow[1] = row[1];
                         }
                     }
                     else
                     {
-                        pltrow[1] = row[1];
+                        convertedRow[1] = row[1];
                     }
-                    pltrow[0] = row[0];
-                    pltrow[2] = row[2];
+                    convertedRow[0] = row[0];
+                    convertedRow[2] = row[2];
                     // Flag 0 or 2 puts the text in Message_Received; any other value puts it in
                     // Message_Sent. The unused column gets an empty string.
                     if (row[4].ToString() == "0" || row[4].ToString() == "2")
                     {
-                        pltrow[3] = row[3];
-                        pltrow[4] = "";
+                        convertedRow[3] = row[3];
+                        convertedRow[4] = "";
                     }
                     else
                     {
-                        pltrow[3] = "";
-                        pltrow[4] = row[3];
+                        convertedRow[3] = "";
+                        convertedRow[4] = row[3];
                     }
-                    Converted.Rows.Add(pltrow);
+                    Converted.Rows.Add(convertedRow);
                 }
                 // Empties the caller's table, so GlobalVariables.Dt can be loaded again for the
                 // next backup folder without carrying over its rows.
@@ -668,8 +663,8 @@ namespace SMS_Export
                                 // text into the same column.
                                 double val = Convert.ToDouble(row.ItemArray[i]);
 
-                                DateTime Trueval = ConvertFromAppleTimeStamp(val);
-                                row.SetField(i, Trueval);
+                                DateTime localTime = ConvertFromAppleTimeStamp(val);
+                                row.SetField(i, localTime);
                             }
                             break;
                         }
@@ -686,12 +681,12 @@ namespace SMS_Export
         /// treats as UTC, so the result is shifted by the local offset: 86400 gives one day after
         /// the origin, plus that offset.
         /// </summary>
-        private DateTime ConvertFromAppleTimeStamp(double ApplerTime)
+        private DateTime ConvertFromAppleTimeStamp(double AppleTime)
         {
             try
             {
                 DateTime origin = new DateTime(2001, 1, 1, 0, 0, 0, 0);
-                DateTime tstamp = origin.AddSeconds(ApplerTime);
+                DateTime tstamp = origin.AddSeconds(AppleTime);
                 return tstamp.ToLocalTime();
             }
             catch (Exception ex)
@@ -699,7 +694,7 @@ namespace SMS_Export
                 // AddSeconds throws ArgumentOutOfRangeException when the result leaves the
                 // DateTime range; the fallback counts from the current time instead.
                 DateTime origin = DateTime.Now;
-                return origin.AddSeconds(ApplerTime).ToLocalTime();
+                return origin.AddSeconds(AppleTime).ToLocalTime();
             }
         }
 
@@ -747,7 +742,6 @@ namespace SMS_Export
             try
             {
                 selectedval = cmbbackupdateslist.SelectedItem.ToString();
-                string trimval = selectedval.Substring((selectedval.LastIndexOf('-') + 1), (selectedval.Length - (selectedval.LastIndexOf('-') + 1))).Trim();
                 selectedIndex = GlobalVariables.BackUpDevFilesList.FindIndex(x => x.DeviceName + " - " + x.BackUpDate == selectedval);
                 // The search filter works on Temporary, so it follows the selection.
                 Temporary = GlobalVariables.BackUpDevFilesList.ElementAt(selectedIndex).BackUpmsgTable;
@@ -816,7 +810,7 @@ namespace SMS_Export
         }
         #endregion
 
-        private void rbSrchOption_CheckedChanged(object sender, EventArgs e)
+        private void rbSrchbyName_CheckedChanged(object sender, EventArgs e)
         {
             try
             {
